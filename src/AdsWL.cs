@@ -8,7 +8,7 @@ using System.Xml;
 
 public class AdsWL {
 
-	public const string Server = "http://ads.example/service/wl";
+	public static string Server = "http://ads.example/service/wl";
 	public static bool bTest = false;
 	public static string session = null;
 	
