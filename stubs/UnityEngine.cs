@@ -44,10 +44,7 @@ namespace UnityEngine {
 		public T AddComponent<T>() where T : MonoBehaviour, new() {
 			T component = new T();
 			foreach(string name in new string[]{"Awake", "Start"}){
-				MethodInfo method = typeof(T).GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				if(method != null){
-					method.Invoke(component, null);
-				}
+				typeof(T).GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(component, null);
 			}
 			return component;
 		}

@@ -1,12 +1,15 @@
+using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
-// All tests that touch AdsWL's static fields stand in this one class, so they never run in parallel.
+// Every test that touches AdsWL's static fields stands in this one class, so none run in parallel.
 public class AdsWLTests {
 
+	// the shipped stubs/ads/wl.xml: two ads whose images are served on port 8080
+	private string xml = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "wl.xml"));
 	private string dir = Directory.CreateTempSubdirectory().FullName;
 
 	public AdsWLTests(){
@@ -17,13 +20,8 @@ public class AdsWLTests {
 		Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
 	}
 
-	private static string Ad(string name, string img, string menuShow, string showcount){
-		return "<ad><adtype>2</adtype><name>" + name + "</name><package>com.example." + name + "</package><img>" + img + "</img><filename>" + name + ".png</filename>"
-			+ "<MenuShow>" + menuShow + "</MenuShow><StoreShow>true</StoreShow><PlayShow>false</PlayShow><ExitShow>true</ExitShow><showinterval>30</showinterval><showcount>" + showcount + "</showcount></ad>";
-	}
-
-	private static string Xml(string menuShowPos, string ads){
-		return "<game><id>7</id><MenuShowPos>" + menuShowPos + "</MenuShowPos><StoreShowPos>3,4</StoreShowPos><PlayShowPos>5,6</PlayShowPos><ExitShowPos>8,9</ExitShowPos><ads>" + ads + "</ads></game>";
+	private static string Fields(GameWL ad){
+		return string.Join(",", ad.adtype, ad.name, ad.package, ad.img, ad.filename, ad.bMenuShow, ad.bStoreShow, ad.bPlayShow, ad.bExitShow, ad.showinterval, ad.showcount);
 	}
 
 	private static int FreePort(){
@@ -36,52 +34,42 @@ public class AdsWLTests {
 
 	[Fact]
 	public void ParseFillsEveryValue(){
-		new AdsWL().ParseWeaponsXml(Xml("1,2", Ad("one", "http://a/one.png", "true", "4") + Ad("two", "http://a/two.png", "false", "6")));
+		new AdsWL().ParseWeaponsXml(xml);
 		GameWLManager manager = AdsWL.gameWLManager;
-		Assert.Equal(7, manager.id);
-		Assert.Equal(new float[]{1, 2, 3, 4, 5, 6, 8, 9}, new float[]{manager.menuShowPos.x, manager.menuShowPos.y, manager.storeShowPos.x, manager.storeShowPos.y,
-			manager.playShowPos.x, manager.playShowPos.y, manager.exitShowPos.x, manager.exitShowPos.y});
+		Assert.Equal(3, manager.id);
+		Assert.Equal("(10, 20)(30, 40)(50, 60)(70, 80)", "" + manager.menuShowPos + manager.storeShowPos + manager.playShowPos + manager.exitShowPos);
 		Assert.Equal(2, manager.gameWLs.Count);
-		GameWL one = manager.gameWLs[0];
-		Assert.Equal(new object[]{2, "one", "com.example.one", "http://a/one.png", "one.png", true, true, false, true, 30, 4},
-			new object[]{one.adtype, one.name, one.package, one.img, one.filename, one.bMenuShow, one.bStoreShow, one.bPlayShow, one.bExitShow, one.showinterval, one.showcount});
-		Assert.Equal("two", manager.gameWLs[1].name);
-		Assert.False(manager.gameWLs[1].bMenuShow);
-		Assert.Equal(6, manager.gameWLs[1].showcount);
+		Assert.Equal("1,First ad,com.example.first,http://127.0.0.1:8080/ad1.png,ad1.png,True,False,True,False,60,3", Fields(manager.gameWLs[0]));
+		Assert.Equal("2,Second ad,com.example.second,http://127.0.0.1:8080/ad2.png,ad2.png,False,True,False,True,120,5", Fields(manager.gameWLs[1]));
 	}
 
 	[Fact]
 	public void ParseSkipsBadValuesAndReadsTheRest(){
 		AdsWL.gameWLManager.menuShowPos.y = 9;
-		new AdsWL().ParseWeaponsXml(Xml("7,up", Ad("one", "http://a/one.png", "yes", "many")));
+		new AdsWL().ParseWeaponsXml(xml.Replace("10,20", "7,up").Replace("<showcount>3", "<showcount>many").Replace("<MenuShow>true", "<MenuShow>yes"));
 		GameWLManager manager = AdsWL.gameWLManager;
-		Assert.Equal(7, manager.menuShowPos.x);
-		Assert.Equal(9, manager.menuShowPos.y);
-		Assert.Equal(3, manager.storeShowPos.x);
-		GameWL one = Assert.Single(manager.gameWLs);
-		Assert.False(one.bMenuShow);
-		Assert.Equal(0, one.showcount);
-		Assert.Equal(30, one.showinterval);
+		Assert.Equal("(7, 9)(30, 40)", "" + manager.menuShowPos + manager.storeShowPos);
+		Assert.Equal("1,First ad,com.example.first,http://127.0.0.1:8080/ad1.png,ad1.png,False,False,True,False,60,0", Fields(manager.gameWLs[0]));
+		Assert.Equal(2, manager.gameWLs.Count);
 	}
 
 	[Fact]
 	public void StartFetchesTheAdsAndTheirImages(){
 		int port = FreePort();
-		string host = "http://127.0.0.1:" + port + "/";
-		string xml = Xml("1,2", Ad("one", host + "a.png", "true", "4") + Ad("two", host + "b.png", "true", "4"));
-		File.WriteAllText(Path.Combine(dir, "wl.xml"), xml);
-		File.WriteAllBytes(Path.Combine(dir, "a.png"), new byte[]{1, 2, 3});
-		File.WriteAllBytes(Path.Combine(dir, "b.png"), new byte[]{4, 5});
+		File.WriteAllText(Path.Combine(dir, "wl.xml"), xml.Replace(":8080/", ":" + port + "/"));
+		File.WriteAllBytes(Path.Combine(dir, "ad1.png"), new byte[]{1, 2, 3});
+		File.WriteAllBytes(Path.Combine(dir, "ad2.png"), new byte[]{4, 5});
+		AdsWL.Server = "http://127.0.0.1:" + port + "/";
 		using(HttpListener server = AdServer.Serve(dir, port)){
-			AdsWL.Server = host;
 			new GameObject().AddComponent<GameBtnManager>();
 		}
 		Assert.Equal(0, AdsWL.ret);
 		Assert.Equal(2, AdsWL.gameWLManager.gameWLs.Count);
-		Assert.Equal(8, AdsWL.gameWLManager.exitShowPos.x);
-		Assert.Equal(xml, File.ReadAllText(Path.Combine(Application.persistentDataPath, "WL.wat")));
-		Assert.Equal(new byte[]{1, 2, 3}, File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "one.png")));
-		Assert.Equal(new byte[]{4, 5}, File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "two.png")));
+		Assert.Equal("(70, 80)", "" + AdsWL.gameWLManager.exitShowPos);
+		string saved = Application.persistentDataPath;
+		Assert.Equal(File.ReadAllText(Path.Combine(dir, "wl.xml")), File.ReadAllText(Path.Combine(saved, "WL.wat")));
+		Assert.Equal(new byte[]{1, 2, 3}, File.ReadAllBytes(Path.Combine(saved, "ad1.png")));
+		Assert.Equal(new byte[]{4, 5}, File.ReadAllBytes(Path.Combine(saved, "ad2.png")));
 		Assert.True(AdsWL.bUpdateImageToBtn);
 	}
 
