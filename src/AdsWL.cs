@@ -32,6 +32,7 @@ public class AdsWL {
 			rmd.setMsg(jsonData["msg"].ToString());
 			rmd.setData(jsonData["data"]);
 		}catch (Exception e){
+			rmd = new RMD ();
 		}
 		return rmd;
 	}
@@ -73,6 +74,7 @@ public class AdsWL {
 				GameBtnManager.gameBtnManager.DownloadImg();
 			}
 		}catch (Exception e){
+			Reset2();
 		}
 	}
 

@@ -37,7 +37,7 @@ public class AdServer {
 		if("POST".Equals(context.Request.HttpMethod)){
 			Console.WriteLine(new StreamReader(context.Request.InputStream).ReadToEnd());
 			string wl = Path.Combine(folder, "wl.xml");
-			body = Encoding.UTF8.GetBytes(File.Exists(wl) ? "{\"rc\":0,\"msg\":\"ok\",\"data\":" + JsonSerializer.Serialize(File.ReadAllText(wl)) + "}" : "{\"rc\":1,\"msg\":\"no ads\"}");
+			body = Encoding.UTF8.GetBytes(File.Exists(wl) ? "{\"rc\":0,\"msg\":\"ok\",\"data\":" + JsonSerializer.Serialize(File.ReadAllText(wl)) + "}" : "{\"rc\":1,\"msg\":\"no ads\",\"data\":null}");
 		}else{
 			string file = Path.Combine(folder, Path.GetFileName(context.Request.Url.AbsolutePath));
 			if(File.Exists(file)){
