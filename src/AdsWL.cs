@@ -19,7 +19,7 @@ public class AdsWL {
 
 	public static bool bUpdateImageToBtn = false;
 
-	private void Reset2(){
+	private void Reset(){
 		ret = -1; // failed
 	}
 
@@ -38,7 +38,7 @@ public class AdsWL {
 	}
 
 	public IEnumerator getAds(){
-		Reset2();
+		Reset();
 		Hashtable data = new Hashtable();
 		data["ServerVersion"] = "1";
 		data["AppVersion"] = "1";
@@ -74,7 +74,7 @@ public class AdsWL {
 				GameBtnManager.gameBtnManager.DownloadImg();
 			}
 		}catch (Exception e){
-			Reset2();
+			Reset();
 		}
 	}
 
