@@ -68,7 +68,7 @@ public class AdsWL {
 			ret = rmd.rc;
 			if(rmd.rc == 0) {
 				String xmlstrResult = rmd.data.ToString(); 
-				ParseWeaponsXml(xmlstrResult);
+				ParseAdsXml(xmlstrResult);
 				FileManager fileManager = new FileManager();
 				fileManager.SaveNativeFile(Encoding.Default.GetBytes(xmlstrResult), fileManager.PathForFile("WL.wat"));
 				GameBtnManager.gameBtnManager.DownloadImg();
@@ -78,12 +78,12 @@ public class AdsWL {
 		}
 	}
 
-	public void ParseWeaponsXml (String text) {
+	public void ParseAdsXml (String text) {
 		XmlDocument doc = new XmlDocument() ;
 		doc.XmlResolver = null;
 		doc.LoadXml(text) ;
-		XmlNode weaponsNode = doc.SelectSingleNode("game");
-		XmlNodeList childNodes = weaponsNode.ChildNodes;
+		XmlNode gameNode = doc.SelectSingleNode("game");
+		XmlNodeList childNodes = gameNode.ChildNodes;
 		foreach(XmlNode childNode in childNodes) {
 			if("id".Equals(childNode.Name)) {
 				Debug.Log(childNode.InnerText);

@@ -34,7 +34,7 @@ public class AdsWLTests {
 
 	[Fact]
 	public void ParseFillsEveryValue(){
-		new AdsWL().ParseWeaponsXml(xml);
+		new AdsWL().ParseAdsXml(xml);
 		GameWLManager manager = AdsWL.gameWLManager;
 		Assert.Equal(3, manager.id);
 		Assert.Equal("(10, 20)(30, 40)(50, 60)(70, 80)", "" + manager.menuShowPos + manager.storeShowPos + manager.playShowPos + manager.exitShowPos);
@@ -46,7 +46,7 @@ public class AdsWLTests {
 	[Fact]
 	public void ParseSkipsBadValuesAndReadsTheRest(){
 		AdsWL.gameWLManager.menuShowPos.y = 9;
-		new AdsWL().ParseWeaponsXml(xml.Replace("10,20", "7,up").Replace("<showcount>3", "<showcount>many").Replace("<MenuShow>true", "<MenuShow>yes"));
+		new AdsWL().ParseAdsXml(xml.Replace("10,20", "7,up").Replace("<showcount>3", "<showcount>many").Replace("<MenuShow>true", "<MenuShow>yes"));
 		GameWLManager manager = AdsWL.gameWLManager;
 		Assert.Equal("(7, 9)(30, 40)", "" + manager.menuShowPos + manager.storeShowPos);
 		Assert.Equal("1,First ad,com.example.first,http://127.0.0.1:8080/ad1.png,ad1.png,False,False,True,False,60,0", Fields(manager.gameWLs[0]));
