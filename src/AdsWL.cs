@@ -103,12 +103,12 @@ public class AdsWL {
 				}
 			}else if("StoreShowPos".Equals(childNode.Name)) {
 				try{
-					String[] menuArray = childNode.InnerText.Split(',');
-					for(int i=0;i<menuArray.Length;i++){
+					String[] storeArray = childNode.InnerText.Split(',');
+					for(int i=0;i<storeArray.Length;i++){
 						if(i==0){
-							gameWLManager.storeShowPos.x = int.Parse(menuArray[i].Trim()); 
+							gameWLManager.storeShowPos.x = int.Parse(storeArray[i].Trim()); 
 						}else if(i==1){
-							gameWLManager.storeShowPos.y = int.Parse(menuArray[i].Trim()); 							
+							gameWLManager.storeShowPos.y = int.Parse(storeArray[i].Trim()); 							
 						}
 					}
 					Debug.Log(gameWLManager.storeShowPos);
@@ -116,12 +116,12 @@ public class AdsWL {
 				}
 			}else if("PlayShowPos".Equals(childNode.Name)) {
 				try{
-					String[] menuArray = childNode.InnerText.Split(',');
-					for(int i=0;i<menuArray.Length;i++){
+					String[] playArray = childNode.InnerText.Split(',');
+					for(int i=0;i<playArray.Length;i++){
 						if(i==0){
-							gameWLManager.playShowPos.x = int.Parse(menuArray[i].Trim()); 
+							gameWLManager.playShowPos.x = int.Parse(playArray[i].Trim()); 
 						}else if(i==1){
-							gameWLManager.playShowPos.y = int.Parse(menuArray[i].Trim()); 							
+							gameWLManager.playShowPos.y = int.Parse(playArray[i].Trim()); 							
 						}
 					}
 					Debug.Log(gameWLManager.playShowPos);
@@ -129,12 +129,12 @@ public class AdsWL {
 				}
 			}else if("ExitShowPos".Equals(childNode.Name)) {
 				try{
-					String[] menuArray = childNode.InnerText.Split(',');
-					for(int i=0;i<menuArray.Length;i++){
+					String[] exitArray = childNode.InnerText.Split(',');
+					for(int i=0;i<exitArray.Length;i++){
 						if(i==0){
-							gameWLManager.exitShowPos.x = int.Parse(menuArray[i].Trim()); 
+							gameWLManager.exitShowPos.x = int.Parse(exitArray[i].Trim()); 
 						}else if(i==1){
-							gameWLManager.exitShowPos.y = int.Parse(menuArray[i].Trim()); 							
+							gameWLManager.exitShowPos.y = int.Parse(exitArray[i].Trim()); 							
 						}
 					}
 					Debug.Log(gameWLManager.exitShowPos);
